@@ -1,4 +1,5 @@
 using LanvoLia.Model;
+using LanvoLia.ViewModel;
 using Microsoft.Office.Interop.Word;
 using System;
 using System.Collections.ObjectModel;
@@ -51,6 +52,7 @@ namespace LanvoLia
                 table.Cell(staff + 2, 5).Range.Text = chtenie.GetFloat(4).ToString();
                 staff++;
             }
+            chtenie.Close();
             zap.Dispose();
             WordDoc.SaveAs2(FileName: Util.Get_otchstr() + "\\Меню кафе ", FileFormat: WdSaveFormat.wdFormatDocumentDefault);
             WordApp.Visible = true;
@@ -102,6 +104,108 @@ namespace LanvoLia
                 staff++;
             }
             WordDoc.SaveAs2(FileName: Util.Get_otchstr() + "\\Ингредиенты ", FileFormat: WdSaveFormat.wdFormatDocumentDefault);
+            WordApp.Visible = true;
+        }
+
+        //Остатки на складе
+        public void Ostat(ObservableCollection<Sklad> L)
+        {
+            Template = Path.GetFullPath("Template\\Ostat.dot");
+            Set_template(Template);
+            Stub_replace("{data}", DateTime.Now.ToString("dd.MM.yyyy"), WordDoc.Content);
+            int staff = 3;
+            foreach (Sklad s in L)
+            {
+                Fill_row(staff++, s.Ingr, s.Razn, s.Ost.ToString(), s.Ed);
+            }
+            Save_otch("Остатки ");
+        }
+
+        //Смены за период
+        public void Smeni(Period p)
+        {
+            Template = Path.GetFullPath("Template\\Smeni.dot");
+            Set_template(Template);
+            Stub_replace("{dat1}", p.Dat1.ToString("dd.MM.yyyy HH:mm"), WordDoc.Content);
+            Stub_replace("{dat2}", p.Dat2.ToString("dd.MM.yyyy HH:mm"), WordDoc.Content);
+            int staff = 3;
+            foreach (Smena s in new VM_Smena().List_smen.Where(s => s.Dopen >= p.Dat1 && s.Dopen <= p.Dat2))
+            {
+                Fill_row(staff++, s.Kod.ToString(), s.SotrOpen, s.Dopen.ToString("dd.MM.yyyy HH:mm"), s.SotrClose, s.Dclose.ToString("dd.MM.yyyy HH:mm"),
+                    s.Hour + ":" + s.Minute.ToString("00"), s.KolZak.ToString(), s.Vir.ToString(), s.Srcheck.ToString());
+            }
+            Save_otch("Смены ");
+        }
+
+        //Чек заказа
+        public void Receipt(Selected s)
+        {
+            Template = Path.GetFullPath("Template\\Receipt.dot");
+            Set_template(Template);
+            Stub_replace("{kod}", s.Z.Kod.ToString(), WordDoc.Content);
+            Stub_replace("{data}", s.Z.Date.ToString("dd.MM.yyyy HH:mm"), WordDoc.Content);
+            Stub_replace("{sotr}", s.Z.Sotr, WordDoc.Content);
+            Stub_replace("{itog}", s.Z.Itog.ToString(), WordDoc.Content);
+            int staff = 3;
+            foreach (Bludo_z b in s.Bz)
+            {
+                Fill_row(staff++, b.Nazv, b.Kol.ToString(), b.Sum.ToString());
+            }
+            Save_otch("Чек " + s.Z.Kod.ToString());
+        }
+
+        //Технологическая карта блюда
+        public void Bludo(Model.Bludo b)
+        {
+            Template = Path.GetFullPath("Template\\Bludo.dot");
+            Set_template(Template);
+            Stub_replace("{nazv}", b.Nazv, WordDoc.Content);
+            Stub_replace("{sum_n}", b.Sum_n.ToString(), WordDoc.Content);
+            Stub_replace("{ed}", b.Ed.Nazv, WordDoc.Content);
+            Stub_replace("{sum_c}", b.Sum_c.ToString(), WordDoc.Content);
+            int staff = 3;
+            foreach (Sostav_bludo s in b.Sostav)
+            {
+                Fill_row(staff++, s.Ingr.Nazv, s.Ingr.Raznone.Nazv, s.Brut.ToString(), s.Net.ToString());
+            }
+            Save_otch("Блюдо " + b.Kod.ToString());
+        }
+
+        //Поставка
+        public void Postavka(Postavka p)
+        {
+            Template = Path.GetFullPath("Template\\Postavka.dot");
+            Set_template(Template);
+            Stub_replace("{kod}", p.Kod.ToString(), WordDoc.Content);
+            Stub_replace("{data}", p.Data.ToString("dd.MM.yyyy"), WordDoc.Content);
+            Stub_replace("{postav}", p.Post.Naim, WordDoc.Content);
+            Stub_replace("{sotr}", p.Sotr.Fio, WordDoc.Content);
+            Stub_replace("{summ}", p.Summ.ToString(), WordDoc.Content);
+            int staff = 3;
+            foreach (PostTov t in p.Posts)
+            {
+                Fill_row(staff++, t.Nazv, t.Razn.Nazv, t.Kol.ToString(), t.Cena.ToString(), t.Sum.ToString());
+            }
+            Save_otch("Поставка " + p.Kod.ToString());
+        }
+
+        //Строка таблицы шаблона, начиная с третьей (первые две - шапка)
+        private void Fill_row(int staff, params string[] cells)
+        {
+            Table table = WordDoc.Tables[1];
+            if (staff != 3)
+            {
+                table.Rows.Add();
+            }
+            for (int i = 0; i < cells.Length; i++)
+            {
+                table.Cell(staff, i + 1).Range.Text = cells[i];
+            }
+        }
+
+        private void Save_otch(string name)
+        {
+            WordDoc.SaveAs2(FileName: Util.Get_otchstr() + "\\" + name, FileFormat: WdSaveFormat.wdFormatDocumentDefault);
             WordApp.Visible = true;
         }
 
