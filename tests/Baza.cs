@@ -42,6 +42,56 @@ namespace LanvoLia.Tests
             return new SqlCommand(sql, Util.Get_con()).ExecuteScalar();
         }
 
+        //Последний код в таблице, как его берет программа
+        public static int Kod(string table)
+        {
+            return (int)Scalar("select top 1 Kod from " + table + " order by Kod desc");
+        }
+
+        public static string D(DateTime d)
+        {
+            return "'" + d.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+        }
+
+        //Данные кассы: запись журнала смен и заказ с позициями (блюдо, количество, цена)
+        public static void Smena(string value, DateTime d)
+        {
+            Sql("insert into Log_Journal (Tip, Value, Data_log, Sotr) values (1, '" + value + "', " + D(d) + ", 1)");
+        }
+
+        public static int Zakaz(DateTime d, int status, params string[] pozicii)
+        {
+            Sql("insert into Zakaz (Data_z, Kod_Sotr, Status) values (" + D(d) + ", 1, " + status + ")");
+            int kod = Kod("Zakaz");
+            foreach (string p in pozicii)
+                Sql("insert into Sostav_zakaza (Kod_zakaza, Kod_menu, Kol, Cena) values (" + kod + ", " + p + ")");
+            return kod;
+        }
+
+        public static int Ingr(string nazv, int ed, string cena, bool del, string standart)
+        {
+            Sql("insert into Ingredient (Nazv, ed, Cena, Ves, Del, Standart_brut) values (N'" + nazv + "', " + ed + ", " + cena + ", 0, " + (del ? 1 : 0) + ", " + standart + ")");
+            return Kod("Ingredient");
+        }
+
+        public static int Razn(int ingr, string nazv)
+        {
+            Sql("insert into Raznovidnosti_ingr (Kod_ingr, Nazv) values (" + ingr + ", N'" + nazv + "')");
+            return Kod("Raznovidnosti_ingr");
+        }
+
+        public static int Tov(int ingr, string nazv, int ed, int kol_ed, string kol_ob)
+        {
+            Sql("insert into Tovari (Ingr, Nazv, ed, Kol_ed, Kol_ob, Srok) values (" + ingr + ", N'" + nazv + "', " + ed + ", " + kol_ed + ", " + kol_ob + ", 10)");
+            return Kod("Tovari");
+        }
+
+        public static int Menu(string nazv)
+        {
+            Sql("insert into Menu (Nazv, ed, Koef_Cen) values (N'" + nazv + "', 4, 1)");
+            return Kod("Menu");
+        }
+
         //Текст отчета, сохраненного заменой Word
         public string Otch(string name)
         {

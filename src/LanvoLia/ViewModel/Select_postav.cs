@@ -99,11 +99,12 @@ namespace LanvoLia.ViewModel
                 }
                 else
                 {
-                    SqlCommand sql = new SqlCommand("update Postavshiki set Rem=0, Naim = @naim, Inn = @inn, Bik = @bik, Address = @address, Manager = @manager where Kod = " + Selected.Kod.ToString(), Util.Get_con());
+                    SqlCommand sql = new SqlCommand("update Postavshiki set Rem=0, Naim = @naim, Inn = @inn, Bik = @bik, Address = @address, Tel = @tel, Manager = @manager where Kod = " + Selected.Kod.ToString(), Util.Get_con());
                     sql.Parameters.AddWithValue("@naim", Selected.Naim ?? "");
                     sql.Parameters.AddWithValue("@inn", Selected.Inn ?? "");
                     sql.Parameters.AddWithValue("@bik", Selected.Bik ?? "");
                     sql.Parameters.AddWithValue("@address", Selected.Address ?? "");
+                    sql.Parameters.AddWithValue("@tel", Selected.Tel ?? "");
                     sql.Parameters.AddWithValue("@manager", Selected.Manager ?? "");
                     sql.ExecuteNonQuery();
                     sql.Dispose();

@@ -111,7 +111,7 @@ namespace LanvoLia.ViewModel
                 SqlCommand cmd = new SqlCommand("Select T.Kod, T.Nazv, dbo.Null_val(Sp.Razn), dbo.Null_str(Ri.Nazv), Sp.kol, Sp.Cena_tov, I.Del from Raznovidnosti_ingr Ri right join Sostav_postavki Sp on Sp.Razn = Ri.Kod inner join Tovari t on Sp.Tovar = T.Kod left join Ingredient I on T.Ingr = I.Kod where Sp.Kod_postavki = " + Selected.Kod.ToString(), Util.Get_con());
                 SqlDataReader rd = cmd.ExecuteReader();
                 while (rd.Read())
-                    Selected.Posts.Add(new PostTov {post = Selected, Kod = rd.GetInt32(0), Nazv = rd.GetString(1).Trim(), Razn = new Raznovidnost { Kod = rd.GetInt32(2), Nazv = rd.GetString(3).Trim() }, Kol = rd.GetFloat(4), Cena = rd.GetFloat(5), Del = rd.GetBoolean(6) });
+                    Selected.Posts.Add(new PostTov {post = Selected, Kod = rd.GetInt32(0), Nazv = rd.GetString(1).Trim(), Razn = new Raznovidnost { Kod = rd.GetInt32(2), Nazv = rd.GetString(3).Trim() }, Del = rd.GetBoolean(6), Kol = rd.GetFloat(4), Cena = rd.GetFloat(5) });
                 rd.Close();
                 cmd.Dispose();
             }
