@@ -37,6 +37,13 @@ namespace LanvoLia.View
             this.Close();
         }
 
+        //Разновидность - в выбранный товар (пустой выбор при смене товара не пишется)
+        private void CB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (CB.SelectedItem != null)
+                view.Selected.Razn = (Raznovidnost)CB.SelectedItem;
+        }
+
         private void Button_Click_2(object sender, RoutedEventArgs e)
         {
             view.Set();
