@@ -61,20 +61,22 @@ namespace LanvoLia.Tests
             view.Add_group(glavnaya, new Group { Nazv = "Напитки" });
             view.Add_group(glavnaya, new Group { Nazv = "Салаты" });
             view.Add_group(view.Trees[0], new Group { Nazv = "Горячие" });
-            int chai = Baza.Menu("Чай");
-            Baza.Sql("insert into Tree (Kod_Rod, Kod_Menu) values (" + view.Trees[0].G_g.Kod + ", " + chai + ")");
+            int chai = Baza.Menu("Чай"), kofe = Baza.Menu("Кофе");
+            Baza.Sql("insert into Tree (Kod_Rod, Kod_Menu) values (" + view.Trees[0].G_g.Kod + ", " + chai + "), (" + view.Trees[0].G_g.Kod + ", " + kofe + ")");
 
             view = new VM_menu();
             Assert.Equal(new[] { "Напитки", "Салаты" }, view.Trees.Select(t => t.G_g.Nazv));
             Assert.Equal("Горячие", Assert.Single(view.Trees[0].c_g).G_g.Nazv);
-            Assert.Equal(("Чай", "порц"), (Assert.Single(view.Trees[0].bludo).Nazv, view.Trees[0].bludo[0].Ed.Nazv));
+            Assert.Equal(new[] { ("Чай", "порц"), ("Кофе", "порц") }, view.Trees[0].bludo.Select(b => (b.Nazv, b.Ed.Nazv)));
 
             Assert.True(view.Delete_group(view.Trees[0]));
             Assert.False(view.Delete_group(view.Trees[1]));
             view.Delete_bludo(chai);
             view = new VM_menu();
             Assert.Equal("Напитки", Assert.Single(view.Trees).G_g.Nazv);
-            Assert.Empty(view.Trees[0].bludo);
+            Assert.Equal("Кофе", Assert.Single(view.Trees[0].bludo).Nazv);
+            Assert.True(view.Delete_group(view.Trees[0]));
+            view.Delete_bludo(kofe);
             Assert.False(view.Delete_group(view.Trees[0]));
             Assert.Empty(new VM_menu().Trees);
         }

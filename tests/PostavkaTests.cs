@@ -21,6 +21,7 @@ namespace LanvoLia.Tests
             Baza.Tov(moloko, "Молоко 1 л x 12", 3, 12, "1");
             Baza.Tov(Baza.Ingr("Яйцо", 3, "12", false, "0.05"), "Яйца 10 шт", 3, 10, "1");
             Baza.Sql("insert into Postavshiki (Naim, Inn, Bik, Address, Tel, Manager) values (N'ООО Ферма', '1', '2', '3', '4', '5')");
+            Baza.Sql("insert into Postavka (Sotr, Data_post, Postav) values (1, '2025-12-01 10:00:00', 1)");
 
             VM_Postavki view = new VM_Postavki();
             view.Setset(true);
@@ -41,7 +42,8 @@ namespace LanvoLia.Tests
             view.Selected.Posts.Clear();
 
             view = new VM_Postavki();
-            Postavka p = Assert.Single(view.List_post);
+            Assert.Equal(2, view.List_post.Count);
+            Postavka p = view.List_post[0];
             Assert.Equal(("ООО Ферма", "Иванов Иван Иванович", DateTime.Today), (p.Post.Naim, p.Sotr.Fio, p.Data.Date));
             view.Selected = p;
             view.Setset(false);
@@ -54,14 +56,11 @@ namespace LanvoLia.Tests
             Assert.Contains("Поставщик: ООО Ферма\nСотрудник: Иванов Иван Иванович\nИтого: 2701,5", otch);
             Assert.Contains("Молоко 1 л x 12\t1,5%\t2,5\t960\t2400", otch);
 
-            view.Poisk = (p.Kod + 1).ToString();
-            view.Search();
-            Assert.Empty(view.List_post);
             view.Poisk = p.Kod.ToString();
             view.Search();
             view.Selected = Assert.Single(view.List_post);
             Assert.True(view.Delete());
-            Assert.Empty(new VM_Postavki().List_post);
+            Assert.NotEqual(p.Kod, Assert.Single(new VM_Postavki().List_post).Kod);
             Assert.Equal(0, Baza.Scalar("select count(*) from Sostav_postavki"));
         }
     }
