@@ -19,6 +19,7 @@ namespace LanvoLia.View
             InitializeComponent();
             view = new VM_ingredient();
             DataContext = view;
+            EdCB.ItemsSource = view.list_ed;
         }
 
         //Единица из списка, соответствующая единице ингредиента
@@ -40,9 +41,11 @@ namespace LanvoLia.View
                 view.Selected.Ed = new Ed { Kod = ed.Kod, Nazv = ed.Nazv };
         }
 
+        //Поиск заново читает и список единиц
         private void Search_Click(object sender, RoutedEventArgs e)
         {
             view.Search();
+            EdCB.ItemsSource = view.list_ed;
         }
 
         private void Save_Click(object sender, RoutedEventArgs e)
@@ -54,7 +57,7 @@ namespace LanvoLia.View
             else
             {
                 MessageBox.Show("Данные успешно сохранены!");
-                view.Search();
+                Search_Click(sender, e);
             }
         }
 

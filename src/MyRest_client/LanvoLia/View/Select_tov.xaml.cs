@@ -41,7 +41,7 @@ namespace LanvoLia.View
         private void CB_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (CB.SelectedItem != null)
-                view.Selected.Razn = (Raznovidnost)CB.SelectedItem;
+                ((PostTov)LI.SelectedItem).Razn = (Raznovidnost)CB.SelectedItem;
         }
 
         private void Button_Click_2(object sender, RoutedEventArgs e)
