@@ -54,7 +54,7 @@ namespace LanvoLia.Tests
         public MenuTests(Baza b) { }
 
         [Fact]
-        public void Menu_tree_holds_groups_and_dishes_and_group_with_dish_is_not_deleted()
+        public void Menu_tree_holds_groups_and_dishes_and_group_with_dish_or_subgroup_is_not_deleted()
         {
             VM_menu view = new VM_menu();
             Tree glavnaya = new Tree { G_g = new Group { Kod = 1, Nazv = "Главная" }, c_g = view.Trees };
@@ -77,6 +77,9 @@ namespace LanvoLia.Tests
             Assert.Equal("Кофе", Assert.Single(view.Trees[0].bludo).Nazv);
             Assert.True(view.Delete_group(view.Trees[0]));
             view.Delete_bludo(kofe);
+            //Группа с подгруппой удаляется только после подгруппы
+            Assert.True(view.Delete_group(view.Trees[0]));
+            Assert.False(view.Delete_group(view.Trees[0].c_g[0]));
             Assert.False(view.Delete_group(view.Trees[0]));
             Assert.Empty(new VM_menu().Trees);
         }

@@ -181,9 +181,10 @@ GO
 CREATE FUNCTION dbo.check_menu (@kod int) RETURNS bit
 AS BEGIN RETURN CASE WHEN EXISTS (SELECT 1 FROM Sostav_zakaza WHERE Kod_menu = @kod) THEN 1 ELSE 0 END END
 GO
--- В группе есть блюдо
+-- В группе есть блюдо или подгруппа
 CREATE FUNCTION dbo.check_group (@kod int) RETURNS bit
-AS BEGIN RETURN CASE WHEN EXISTS (SELECT 1 FROM Tree T INNER JOIN Menu M ON T.Kod_Menu = M.Kod WHERE T.Kod_Rod = @kod AND M.Rem = 0) THEN 1 ELSE 0 END END
+AS BEGIN RETURN CASE WHEN EXISTS (SELECT 1 FROM Tree T INNER JOIN Menu M ON T.Kod_Menu = M.Kod WHERE T.Kod_Rod = @kod AND M.Rem = 0)
+    OR EXISTS (SELECT 1 FROM Tree WHERE Kod_Rod = @kod AND Kod_Group IS NOT NULL) THEN 1 ELSE 0 END END
 GO
 
 -- Представления

@@ -26,7 +26,7 @@ namespace LanvoLia
         private void Stub_replace(string zaglishka, string text, Microsoft.Office.Interop.Word.Range range)
         {
             range.Find.ClearFormatting();
-            range.Find.Execute(FindText:zaglishka, ReplaceWith: text);
+            range.Find.Execute(FindText:zaglishka, ReplaceWith: text, Replace: WdReplace.wdReplaceAll);
         }
 
         public void OtchMenu()

@@ -1,5 +1,5 @@
 // Заглушка Microsoft.Office.Interop.Word: не Word, а простая замена с теми членами, которые вызывает Word_otch.
-// Шаблон (RTF) читается в текст документа и таблицы, Find.Execute заменяет текст,
+// Шаблон (RTF) читается в текст документа и таблицы, Find.Execute заменяет текст по аргументу Replace,
 // SaveAs2 пишет текст документа и строки таблиц (ячейки через табуляцию) в FileName + ".txt" (UTF-8).
 // Обратная косая черта в путях Word_otch читается как разделитель каталогов.
 using System.Collections.Generic;
@@ -9,6 +9,7 @@ using System.Text;
 namespace Microsoft.Office.Interop.Word
 {
     public enum WdSaveFormat { wdFormatDocumentDefault = 16 }
+    public enum WdReplace { wdReplaceNone = 0, wdReplaceOne = 1, wdReplaceAll = 2 }
 
     public class Application
     {
@@ -141,11 +142,17 @@ namespace Microsoft.Office.Interop.Word
 
         public void ClearFormatting() { }
 
-        public bool Execute(object FindText, object ReplaceWith)
+        //Как в Word: без Replace (wdReplaceNone) текст только ищется
+        public bool Execute(object FindText, object ReplaceWith = null, object Replace = null)
         {
-            bool found = range.Text.Contains(FindText.ToString());
-            range.Text = range.Text.Replace(FindText.ToString(), ReplaceWith.ToString());
-            return found;
+            string find = FindText.ToString();
+            int i = range.Text.IndexOf(find, System.StringComparison.Ordinal);
+            WdReplace mode = Replace == null ? WdReplace.wdReplaceNone : (WdReplace)Replace;
+            if (i >= 0 && mode == WdReplace.wdReplaceAll)
+                range.Text = range.Text.Replace(find, ReplaceWith.ToString());
+            else if (i >= 0 && mode == WdReplace.wdReplaceOne)
+                range.Text = range.Text.Remove(i, find.Length).Insert(i, ReplaceWith.ToString());
+            return i >= 0;
         }
     }
 }
