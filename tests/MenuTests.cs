@@ -123,6 +123,11 @@ namespace LanvoLia.Tests
             b.Cen = 2;
             Assert.Equal(1, open.Save_bludo());
             Assert.Equal(2f, System.Convert.ToSingle(Baza.Scalar("select Koef_Cen from Menu where Kod = " + b.Kod)));
+            //Строка состава не вставилась (ингредиента нет в базе): изменение откатывается, прежний состав остается
+            b.Sostav.Insert(0, new Sostav_bludo { Ingr = new Ingredient { Kod = 999, Raznone = new Raznovidnost(), Del = true }, Bludo = b, Brut = 1, Net = 1 });
+            Assert.Equal(3, open.Save_bludo());
+            b.Sostav.RemoveAt(0);
+            Assert.Equal(2, Baza.Scalar("select count(*) from Sostav where Kod_menu = " + b.Kod));
             Baza.Zakaz(System.DateTime.Now, 3, b.Kod + ", 1, 68");
             b.Cen = 3;
             Assert.Equal(2, open.Save_bludo());

@@ -14,6 +14,8 @@ namespace LanvoLia.Tests
         [Fact]
         public void Home_shows_current_shift_orders_and_takings()
         {
+            //Пока смена не открыта, она не читается, но соединение остается рабочим
+            Assert.ThrowsAny<Exception>(() => Util.SetDataSmena());
             DateTime n = DateTime.Now, open = new DateTime(n.Year, n.Month, n.Day, n.Hour, 0, 0).AddHours(-3);
             int chai = Baza.Menu("Чай");
             Baza.Zakaz(open.AddMinutes(-10), 1, chai + ", 1, 500");

@@ -26,7 +26,7 @@ namespace LanvoLia
         {
             otchstr = path;
             string text = File.ReadAllText(@file.FullName);
-            text = Regex.Replace(text, "(?<=<path_o>)(.*)(?=</path_o>)", path);
+            text = Regex.Replace(text, "(?<=<path_o>)(.*)(?=</path_o>)", path.Replace("$", "$$"));
             File.WriteAllText(@file.FullName, text);
         }
         //Строка подключения
@@ -38,7 +38,7 @@ namespace LanvoLia
         {
             constr = path;
             string text = File.ReadAllText(@file.FullName);
-            text = Regex.Replace(text, "(?<=<con>)(.*)(?=</con>)", path);
+            text = Regex.Replace(text, "(?<=<con>)(.*)(?=</con>)", path.Replace("$", "$$"));
             File.WriteAllText(@file.FullName, text);
         }
         //Подключение к бд
@@ -120,11 +120,17 @@ namespace LanvoLia
                 "            Select @kod, @status, @date, @kolzak, @Sum, @hour";
             SqlCommand zap = new SqlCommand(st, Util.Get_con());
             SqlDataReader chtenie = zap.ExecuteReader();
-            while (chtenie.Read())
+            try
             {
-                DataSmena = new DataSmena { Kod = chtenie.GetInt32(0), Status = chtenie.GetString(1), Open = chtenie.GetDateTime(2),  Kolzak = chtenie.GetInt32(3), Viruchka = chtenie.GetFloat(4),Hour  = chtenie.GetInt32(5) };
+                while (chtenie.Read())
+                {
+                    DataSmena = new DataSmena { Kod = chtenie.GetInt32(0), Status = chtenie.GetString(1), Open = chtenie.GetDateTime(2),  Kolzak = chtenie.GetInt32(3), Viruchka = chtenie.GetFloat(4),Hour  = chtenie.GetInt32(5) };
+                }
             }
-            chtenie.Close();
+            finally
+            {
+                chtenie.Close();
+            }
         }
 
         static string constr="";
@@ -163,7 +169,7 @@ namespace LanvoLia
             if(FileCheck())
             {
                 string text = File.ReadAllText(@file.FullName);
-                text = Regex.Replace(text, "(?<=<path_o>)(.*)(?=</path_o>)", s);
+                text = Regex.Replace(text, "(?<=<path_o>)(.*)(?=</path_o>)", s.Replace("$", "$$"));
                 File.WriteAllText(@file.FullName, text);
             }
             FileCheck();
@@ -174,7 +180,7 @@ namespace LanvoLia
             if (FileCheck())
             {
                 string text = File.ReadAllText(@file.FullName);
-                text = Regex.Replace(text, "(?<=<con>)(.*)(?=</con>)", s);
+                text = Regex.Replace(text, "(?<=<con>)(.*)(?=</con>)", s.Replace("$", "$$"));
                 File.WriteAllText(@file.FullName, text);
             }
             FileCheck();

@@ -37,7 +37,7 @@ namespace LanvoLia.View
                     SqlCommand zap = new SqlCommand("insert into Raznovidnosti_ingr(Kod_ingr, Nazv) values (" + kod_i.ToString() + ", @nazv)", Util.Get_con());
                     zap.Parameters.AddWithValue("@nazv", txt.Text);
                     zap.ExecuteNonQuery();
-                    SqlCommand razm = new SqlCommand("Select top 1 Kod from Raznovidnosti_ingr Order by Kod desc", Util.Get_con());
+                    SqlCommand razm = new SqlCommand("Select convert(int, @@IDENTITY)", Util.Get_con());
                     int k = Convert.ToInt32(razm.ExecuteScalar());
                     raz.Add(new Raznovidnost() { Kod = k, Nazv = txt.Text });
                 }

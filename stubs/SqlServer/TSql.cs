@@ -1,6 +1,6 @@
 // Перевод T-SQL программы и скрипта базы на диалект SQLite (часть замены SQL Server для тестов):
 // функции dbo.* подставляются из их определений в базе, N'…', + между строками, ISNULL, GETDATE(),
-// CONVERT, DATEDIFF(hh|mi, …), TOP N, столбцы identity.
+// CONVERT, DATEDIFF(hh|mi, …), TOP N, столбцы identity, @@IDENTITY.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -24,6 +24,7 @@ namespace System.Data.SqlClient
             sql = Regex.Replace(sql, @"(?<=')\s*\+|\+(?=\s*')", "||");
             sql = Regex.Replace(sql, @"\bisnull\s*\(", "ifnull(", I);
             sql = Regex.Replace(sql, @"\bgetdate\s*\(\s*\)", "datetime('now', 'localtime')", I);
+            sql = Regex.Replace(sql, @"@@identity\b", "last_insert_rowid()", I);
             sql = Regex.Replace(sql, @"\bint\s+identity\s*\(\s*\d+\s*,\s*\d+\s*\)\s+primary\s+key", "integer primary key autoincrement", I);
             sql = Call(sql, "convert", (m, a) =>
             {

@@ -93,9 +93,10 @@ namespace LanvoLia.ViewModel
                     sql.Parameters.AddWithValue("@tel", Created.Tel ?? "");
                     sql.Parameters.AddWithValue("@manager", Created.Manager ?? "");
                     sql.ExecuteNonQuery();
-                    SqlCommand sql1 = new SqlCommand("Select Top 1 Kod from Postavshiki order by Kod desc", Util.Get_con());
+                    SqlCommand sql1 = new SqlCommand("Select convert(int, @@IDENTITY)", Util.Get_con());
                     Created.Kod = (Int32)sql1.ExecuteScalar();
                     sql.Dispose();
+                    sql1.Dispose();
                 }
                 else
                 {

@@ -56,7 +56,7 @@ namespace LanvoLia.ViewModel
                     SqlCommand add = new SqlCommand("insert into Postavka(Sotr, Data_post, Postav) values ("+Util.SotrAuth.Kod.ToString()+",Convert(Datetime,'"+Selected.Data.ToString()+"',104), "+Selected.Post.Kod.ToString()+")", Util.Get_con());
                     add.ExecuteNonQuery();
                     add.Dispose();
-                    SqlCommand cmd = new SqlCommand("select Kod from Postavka order by Kod desc", Util.Get_con());
+                    SqlCommand cmd = new SqlCommand("select convert(int, @@IDENTITY)", Util.Get_con());
                     int kod = (int)cmd.ExecuteScalar();
                     Selected.Kod = kod;
                     cmd.Dispose();
@@ -87,6 +87,7 @@ namespace LanvoLia.ViewModel
             {
                 SqlCommand cmd_delete_invoice = new SqlCommand("Delete from Postavka where Kod =" + Selected.Kod.ToString(), Util.Get_con());
                 cmd_delete_invoice.ExecuteNonQuery();
+                cmd_delete_invoice.Dispose();
               
                 List_post.Remove(Selected);
                 return true;

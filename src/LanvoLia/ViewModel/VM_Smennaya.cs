@@ -92,6 +92,7 @@ namespace LanvoLia.ViewModel
                 c.Parameters.AddWithValue("@kod", Selected.Z.Kod);
                 Selected.Z.Status = St[1];
                 c.ExecuteNonQuery();
+                c.Dispose();
             }
             else if (o == 2 && Selected.Z.Status.Kod == 1)
             {
@@ -99,6 +100,7 @@ namespace LanvoLia.ViewModel
                 c.Parameters.AddWithValue("@kod", Selected.Z.Kod);
                 Selected.Z.Status = St[3];
                 c.ExecuteNonQuery();
+                c.Dispose();
             }
             else return false; return true;
         }
@@ -262,7 +264,7 @@ namespace LanvoLia.ViewModel
                     Kol = rd.GetFloat(6)
 
                 });
-            rd.Close();
+            rd.Close(); c.Dispose();
             c = new SqlCommand("Select kod, naim from Prichina", Util.Get_con());
             rd = c.ExecuteReader();
             while (rd.Read())

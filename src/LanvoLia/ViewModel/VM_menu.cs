@@ -78,7 +78,7 @@ namespace LanvoLia.ViewModel
             SqlCommand Add_Grop = new SqlCommand("insert into Groups(Nazv) values (@nazv)", Util.Get_con());
             Add_Grop.Parameters.AddWithValue("@nazv", g.Nazv ?? "");
             Add_Grop.ExecuteNonQuery();
-            SqlCommand kod = new SqlCommand("Select top 1 Kod from Groups Order by Kod Desc", Util.Get_con());
+            SqlCommand kod = new SqlCommand("Select convert(int, @@IDENTITY)", Util.Get_con());
             g.Kod = (int)kod.ExecuteScalar();
             SqlCommand add_group_in_tree = new SqlCommand("Insert into Tree (Kod_Rod, Kod_Group) values (" + t.G_g.Kod.ToString() + "," + g.Kod.ToString() + ")", Util.Get_con());
             add_group_in_tree.ExecuteNonQuery();

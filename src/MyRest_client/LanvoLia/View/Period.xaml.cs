@@ -39,6 +39,11 @@ namespace LanvoLia.View
                 MessageBox.Show("Вторая дата не заполнена");
                 return false;
             }
+            if (!DateTime.TryParse(D1.Text, out _) || !DateTime.TryParse(D2.Text, out _))
+            {
+                MessageBox.Show("Дата введена неверно.");
+                return false;
+            }
             if (DateTime.Parse(D1.Text) > DateTime.Parse(D2.Text))
             {
                 MessageBox.Show("Первая дата не должна быть больше второй");

@@ -82,7 +82,7 @@ namespace LanvoLia.View
                 query.Parameters.AddWithValue("@srok", tovt.Srok);
                 query.ExecuteNonQuery();
 
-                SqlCommand check = new SqlCommand("Select top 1 Kod from Tovari Order by Kod Desc", Util.Get_con());
+                SqlCommand check = new SqlCommand("Select convert(int, @@IDENTITY)", Util.Get_con());
                 tovt.Kod = Convert.ToInt32(check.ExecuteScalar());
                 tov.Add(tovt);
                 Close();
