@@ -61,7 +61,7 @@ namespace LanvoLia.ViewModel
             {
                 try
                 {
-                    new SqlCommand("begin transaction", Util.Get_con()).ExecuteNonQuery();
+                    using (SqlCommand tran = new SqlCommand("begin transaction", Util.Get_con())) tran.ExecuteNonQuery();
                     SqlCommand sql = new SqlCommand("insert into Menu(Nazv, ed, Koef_Cen, Rem) values (@nazv, " + Bludo.Ed.Kod.ToString() + ", " + Bludo.Cen.ToString().Replace(",", ".") + ", 0)", Util.Get_con());
                     sql.Parameters.AddWithValue("@nazv", Bludo.Nazv ?? "");
                     sql.ExecuteNonQuery();
@@ -80,13 +80,13 @@ namespace LanvoLia.ViewModel
                     }
                     SqlCommand sql3 = new SqlCommand("insert into Tree (Kod_Rod, Kod_Menu) values ("+this.kod_group.ToString()+","+k.ToString()+")",Util.Get_con());
                     sql3.ExecuteNonQuery();
-                    new SqlCommand("commit transaction", Util.Get_con()).ExecuteNonQuery();
+                    using (SqlCommand tran = new SqlCommand("commit transaction", Util.Get_con())) tran.ExecuteNonQuery();
                     return 1;
 
                 }
                 catch
                 {
-                    new SqlCommand("rollback transaction", Util.Get_con()).ExecuteNonQuery();
+                    using (SqlCommand tran = new SqlCommand("rollback transaction", Util.Get_con())) tran.ExecuteNonQuery();
                     return 3;
                 }
             }
@@ -103,7 +103,7 @@ namespace LanvoLia.ViewModel
                 {
                     try
                     {
-                        new SqlCommand("begin transaction", Util.Get_con()).ExecuteNonQuery();
+                        using (SqlCommand tran = new SqlCommand("begin transaction", Util.Get_con())) tran.ExecuteNonQuery();
                         SqlCommand sql = new SqlCommand("Update Menu set Nazv = @nazv, ed = " + Bludo.Ed.Kod.ToString() + ", Koef_cen = " + Bludo.Cen.ToString().Replace(",", ".") + " where Kod = " + Bludo.Kod.ToString(), Util.Get_con());
                         sql.Parameters.AddWithValue("@nazv", Bludo.Nazv ?? "");
                         sql.ExecuteNonQuery();
@@ -119,12 +119,12 @@ namespace LanvoLia.ViewModel
                             SqlCommand sql2 = new SqlCommand("insert into Sostav (Kod_menu, Kod_ingr, Razn, Kol_brut, Kol_nett) values (" + Bludo.Kod.ToString() + ", " + s.Ingr.Kod.ToString() + ", " + raz + ", " + s.Brut.ToString().Replace(",", ".") + ", " + s.Net.ToString().Replace(",", ".")+ ")", Util.Get_con());
                         sql2.ExecuteNonQuery();
                         }
-                        new SqlCommand("commit transaction", Util.Get_con()).ExecuteNonQuery();
+                        using (SqlCommand tran = new SqlCommand("commit transaction", Util.Get_con())) tran.ExecuteNonQuery();
                         return 1;
                     }
                     catch
                     {
-                        new SqlCommand("rollback transaction", Util.Get_con()).ExecuteNonQuery();
+                        using (SqlCommand tran = new SqlCommand("rollback transaction", Util.Get_con())) tran.ExecuteNonQuery();
                         return 3;
                     }
                 }
