@@ -89,7 +89,7 @@ namespace LanvoLia.Tests
             int vydan = Baza.Zakaz(d.AddHours(3), 4, syrnik + ", 1, 120.5");
             Baza.Zakaz(d.AddDays(1), 1, chai + ", 1, 50");
 
-            VM_Smennna view = new VM_Smennna(d, d.AddHours(8));
+            VM_Smennaya view = new VM_Smennaya(d, d.AddHours(8));
 
             Assert.Equal(new[] { vydan, otmenen, oplachen }, view.List_z.Select(z => z.Kod));
             Assert.Equal("Отменён", view.List_z[1].Status.Nazv);

@@ -11,11 +11,11 @@ namespace LanvoLia.View
     /// </summary>
     public partial class Smena : Window
     {
-        VM_Smennna view;
+        VM_Smennaya view;
         public Smena(DateTime d1, DateTime d2)
         {
             InitializeComponent();
-            view = new VM_Smennna(d1, d2);
+            view = new VM_Smennaya(d1, d2);
             this.DataContext = view;
         }
 

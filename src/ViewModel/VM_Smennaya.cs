@@ -9,12 +9,12 @@ using System.Text;
 
 namespace LanvoLia.ViewModel
 {
-    public class VM_Smennna : Notify
+    public class VM_Smennaya : Notify
     {
         List<Status> st = new List<Status>();
         ObservableCollection<Zakaz> list_z = new ObservableCollection<Zakaz>();
         private Selected selected;
-        public VM_Smennna(DateTime d1, DateTime d2)
+        public VM_Smennaya(DateTime d1, DateTime d2)
         {
             dat1 = d1; dat2 = d2;
             Set_zakazi();
