@@ -30,7 +30,7 @@ namespace LanvoLia.Tests
             moloko.Cena = 90;
             Assert.False(view.Save_ingr(moloko));
             moloko.Nazv = "Кефир"; moloko.Cena = 1; moloko.Ed.Kod = 3;
-            view.Rollbach_ingr(moloko);
+            view.Rollback_ingr(moloko);
             Assert.Equal(("Молоко", 90f, 2), (moloko.Nazv, moloko.Cena, moloko.Ed.Kod));
 
             //Разновидности и товары, как их пишут AddRaznIngr и CreateTov; поиск без учета регистра

@@ -65,7 +65,7 @@ namespace LanvoLia.View
         {
             if (view.Selected == null)
                 return;
-            view.Rollbach_ingr(view.Selected);
+            view.Rollback_ingr(view.Selected);
             EdCB.SelectedItem = Ed_index(view.Selected.Ed);
         }
 

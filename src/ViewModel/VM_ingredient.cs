@@ -116,7 +116,7 @@ namespace LanvoLia.ViewModel
             Set_data();
         }
 
-        public void Rollbach_ingr(Ingredient i)
+        public void Rollback_ingr(Ingredient i)
         {
             SqlCommand cmd = new SqlCommand("Select I.Nazv, ed.Kod, ed.Nazv, I.Cena, I.Ves, I.Standart_brut, I.Del from Ingredient I left join ed on I.ed = ed.Kod where I.Kod = "+i.Kod.ToString(), Util.Get_con());
             SqlDataReader rd = cmd.ExecuteReader();
