@@ -27,9 +27,9 @@ namespace LanvoLia.Tests
         {
             string con = Util.Get_constr();
             Util.Close_con();
-            Util.Set_conhstr("Data Source=" + Path.Combine(baza.Dir, "net.db"));
+            Util.Set_constr("Data Source=" + Path.Combine(baza.Dir, "net.db"));
             Assert.True(Util.Connect());
-            Util.Set_conhstr(con);
+            Util.Set_constr(con);
             Assert.False(Util.Connect());
             Util.Set_otch(Path.Combine(baza.Dir, "otch"));
             Util.FileCheck();

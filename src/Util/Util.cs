@@ -34,7 +34,7 @@ namespace LanvoLia
         {
             return constr;
         }
-        public static void Set_conhstr(string path)
+        public static void Set_constr(string path)
         {
             constr = path;
             string text = File.ReadAllText(@file.FullName);

@@ -28,7 +28,7 @@ namespace LanvoLia.View
                 MessageBox.Show("Строка подключения не введена.");
             else
             {
-                Util.Set_conhstr(Connect.Text);
+                Util.Set_constr(Connect.Text);
                 if (Util.Connect())
                 {
                     MessageBox.Show("Не удалось подключиться к базе.");
