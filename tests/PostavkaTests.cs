@@ -24,7 +24,7 @@ namespace LanvoLia.Tests
             Baza.Sql("insert into Postavka (Sotr, Data_post, Postav) values (1, '2025-12-01 10:00:00', 1)");
 
             VM_Postavki view = new VM_Postavki();
-            view.Setset(true);
+            view.SetSelect(true);
             view.Selected.Post = new Select_postav().List_post.Single();
             VM_Selected_tov select = new VM_Selected_tov();
             PostTov mol = select.List_tov[0], yaica = select.List_tov[1];
@@ -46,7 +46,7 @@ namespace LanvoLia.Tests
             Postavka p = view.List_post[0];
             Assert.Equal(("ООО Ферма", "Иванов Иван Иванович", DateTime.Today), (p.Post.Naim, p.Sotr.Fio, p.Data.Date));
             view.Selected = p;
-            view.Setset(false);
+            view.SetSelect(false);
             Assert.Equal(new[] { ("Молоко 1 л x 12", "1,5%", 2.5f, 960f), ("Яйца 10 шт", "", 3f, 100.5f) },
                 p.Posts.Select(t => (t.Nazv, t.Razn.Nazv, t.Kol, t.Cena)));
             Assert.Equal(2701.5f, p.Summ);

@@ -27,7 +27,7 @@ namespace LanvoLia.View
         //Новая поставка
         private void Create_Click(object sender, RoutedEventArgs e)
         {
-            view.Setset(true);
+            view.SetSelect(true);
             new CreatePost(view).ShowDialog();
         }
 
@@ -37,7 +37,7 @@ namespace LanvoLia.View
             if (LI.SelectedItem == null)
                 return;
             view.Selected = (Postavka)LI.SelectedItem;
-            view.Setset(false);
+            view.SetSelect(false);
             new CreatePost(view).ShowDialog();
         }
 

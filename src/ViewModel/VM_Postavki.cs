@@ -97,7 +97,7 @@ namespace LanvoLia.ViewModel
                 return false;
             }
         }
-        public void Setset(bool c)
+        public void SetSelect(bool c)
         {
             check = c;
             if(c)
