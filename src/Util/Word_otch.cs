@@ -23,34 +23,34 @@ namespace LanvoLia
             WordDoc = WordApp.Documents.Open(temp);
         }
 
-        private void Stub_replace(string zaglishka, string text, Microsoft.Office.Interop.Word.Range range)
+        private void Stub_replace(string zaglushka, string text, Microsoft.Office.Interop.Word.Range range)
         {
             range.Find.ClearFormatting();
-            range.Find.Execute(FindText:zaglishka, ReplaceWith: text, Replace: WdReplace.wdReplaceAll);
+            range.Find.Execute(FindText:zaglushka, ReplaceWith: text, Replace: WdReplace.wdReplaceAll);
         }
 
         public void OtchMenu()
         {
             Template = Path.GetFullPath("Template\\Menu.dot");
             Set_template(Template);
-            int staff = 1;
+            int row = 1;
             Microsoft.Office.Interop.Word.Table table = WordDoc.Tables[1];
             //Прайс
             SqlCommand zap = new SqlCommand("Select Kod_Menu, Nazv_Menu, Convert(real,Kol), Nazv_ed, Convert(real,Cena) from _Menu where Rem = 0 order by Nazv_Menu", Util.Get_con());
             SqlDataReader chtenie = zap.ExecuteReader();
             while (chtenie.Read())
             {
-                if (staff != 1)
+                if (row != 1)
                 {
                     table.Rows.Add();
                 }
 
-                table.Cell(staff + 2, 1).Range.Text = chtenie.GetInt32(0).ToString();
-                table.Cell(staff + 2, 2).Range.Text = chtenie.GetString(1).ToString();
-                table.Cell(staff + 2, 3).Range.Text = chtenie.GetFloat(2).ToString();
-                table.Cell(staff + 2, 4).Range.Text = chtenie.GetString(3).ToString();
-                table.Cell(staff + 2, 5).Range.Text = chtenie.GetFloat(4).ToString();
-                staff++;
+                table.Cell(row + 2, 1).Range.Text = chtenie.GetInt32(0).ToString();
+                table.Cell(row + 2, 2).Range.Text = chtenie.GetString(1).ToString();
+                table.Cell(row + 2, 3).Range.Text = chtenie.GetFloat(2).ToString();
+                table.Cell(row + 2, 4).Range.Text = chtenie.GetString(3).ToString();
+                table.Cell(row + 2, 5).Range.Text = chtenie.GetFloat(4).ToString();
+                row++;
             }
             chtenie.Close();
             zap.Dispose();
@@ -62,23 +62,23 @@ namespace LanvoLia
         {
             Template = Path.GetFullPath("Template\\ListIngr.dot");
             Set_template(Template);
-            int staff = 3;
+            int row = 3;
             Table table = WordDoc.Tables[1];
             int razn;
             foreach (Ingredient ingr in L)
             {
-                if (staff != 3)
+                if (row != 3)
                 {
                     table.Rows.Add();
                 }
-                table.Cell(staff, 1).Range.Text = ingr.Nazv;
-                table.Cell(staff, 2).Range.Text = ingr.Ed.Nazv;
-                table.Cell(staff, 4).Range.Text = ingr.Standart.ToString();
-                table.Cell(staff, 5).Range.Text = YesNoBoolRus(ingr.Ves);
-                table.Cell(staff, 6).Range.Text = YesNoBoolRus(ingr.Del);
-                table.Cell(staff, 7).Range.Text = ingr.Cena.ToString();
+                table.Cell(row, 1).Range.Text = ingr.Nazv;
+                table.Cell(row, 2).Range.Text = ingr.Ed.Nazv;
+                table.Cell(row, 4).Range.Text = ingr.Standart.ToString();
+                table.Cell(row, 5).Range.Text = YesNoBoolRus(ingr.Ves);
+                table.Cell(row, 6).Range.Text = YesNoBoolRus(ingr.Del);
+                table.Cell(row, 7).Range.Text = ingr.Cena.ToString();
                 razn = ingr.Razn.Count;
-                if (razn == 0) { table.Cell(staff, 3).Range.Text =  "нет"; }
+                if (razn == 0) { table.Cell(row, 3).Range.Text =  "нет"; }
                 else 
                 {
                     string s = "";
@@ -86,11 +86,11 @@ namespace LanvoLia
                     {
                         s += ingr.Razn[i].Nazv.Trim() + ";\n";
                     }
-                    table.Cell(staff, 3).Range.Text = s;
+                    table.Cell(row, 3).Range.Text = s;
                 }
 
                 razn = ingr.Tov.Count;
-                if (razn == 0) { table.Cell(staff, 8).Range.Text =  "нет"; }
+                if (razn == 0) { table.Cell(row, 8).Range.Text =  "нет"; }
                 else 
                 {
                     string s = "";
@@ -98,10 +98,10 @@ namespace LanvoLia
                     {
                         s += ingr.Tov[i].Nazv.Trim() + ";\n";
                     }
-                    table.Cell(staff, 8).Range.Text = s;
+                    table.Cell(row, 8).Range.Text = s;
                 }
 
-                staff++;
+                row++;
             }
             WordDoc.SaveAs2(FileName: Util.Get_otchstr() + "\\Ингредиенты ", FileFormat: WdSaveFormat.wdFormatDocumentDefault);
             WordApp.Visible = true;
@@ -113,10 +113,10 @@ namespace LanvoLia
             Template = Path.GetFullPath("Template\\Ostat.dot");
             Set_template(Template);
             Stub_replace("{data}", DateTime.Now.ToString("dd.MM.yyyy"), WordDoc.Content);
-            int staff = 3;
+            int row = 3;
             foreach (Sklad s in L)
             {
-                Fill_row(staff++, s.Ingr, s.Razn, s.Ost.ToString(), s.Ed);
+                Fill_row(row++, s.Ingr, s.Razn, s.Ost.ToString(), s.Ed);
             }
             Save_otch("Остатки ");
         }
@@ -128,10 +128,10 @@ namespace LanvoLia
             Set_template(Template);
             Stub_replace("{dat1}", p.Dat1.ToString("dd.MM.yyyy HH:mm"), WordDoc.Content);
             Stub_replace("{dat2}", p.Dat2.ToString("dd.MM.yyyy HH:mm"), WordDoc.Content);
-            int staff = 3;
+            int row = 3;
             foreach (Smena s in new VM_Smena().List_smen.Where(s => s.Dopen >= p.Dat1 && s.Dopen <= p.Dat2))
             {
-                Fill_row(staff++, s.Kod.ToString(), s.SotrOpen, s.Dopen.ToString("dd.MM.yyyy HH:mm"), s.SotrClose, s.Dclose.ToString("dd.MM.yyyy HH:mm"),
+                Fill_row(row++, s.Kod.ToString(), s.SotrOpen, s.Dopen.ToString("dd.MM.yyyy HH:mm"), s.SotrClose, s.Dclose.ToString("dd.MM.yyyy HH:mm"),
                     s.Hour + ":" + s.Minute.ToString("00"), s.KolZak.ToString(), s.Vir.ToString(), s.Srcheck.ToString());
             }
             Save_otch("Смены ");
@@ -146,10 +146,10 @@ namespace LanvoLia
             Stub_replace("{data}", s.Z.Date.ToString("dd.MM.yyyy HH:mm"), WordDoc.Content);
             Stub_replace("{sotr}", s.Z.Sotr, WordDoc.Content);
             Stub_replace("{itog}", s.Z.Itog.ToString(), WordDoc.Content);
-            int staff = 3;
+            int row = 3;
             foreach (Bludo_z b in s.Bz)
             {
-                Fill_row(staff++, b.Nazv, b.Kol.ToString(), b.Sum.ToString());
+                Fill_row(row++, b.Nazv, b.Kol.ToString(), b.Sum.ToString());
             }
             Save_otch("Чек " + s.Z.Kod.ToString());
         }
@@ -163,10 +163,10 @@ namespace LanvoLia
             Stub_replace("{sum_n}", b.Sum_n.ToString(), WordDoc.Content);
             Stub_replace("{ed}", b.Ed.Nazv, WordDoc.Content);
             Stub_replace("{sum_c}", b.Sum_c.ToString(), WordDoc.Content);
-            int staff = 3;
+            int row = 3;
             foreach (Sostav_bludo s in b.Sostav)
             {
-                Fill_row(staff++, s.Ingr.Nazv, s.Ingr.Raznone.Nazv, s.Brut.ToString(), s.Net.ToString());
+                Fill_row(row++, s.Ingr.Nazv, s.Ingr.Raznone.Nazv, s.Brut.ToString(), s.Net.ToString());
             }
             Save_otch("Блюдо " + b.Kod.ToString());
         }
@@ -181,25 +181,25 @@ namespace LanvoLia
             Stub_replace("{postav}", p.Post.Naim, WordDoc.Content);
             Stub_replace("{sotr}", p.Sotr.Fio, WordDoc.Content);
             Stub_replace("{summ}", p.Summ.ToString(), WordDoc.Content);
-            int staff = 3;
+            int row = 3;
             foreach (PostTov t in p.Posts)
             {
-                Fill_row(staff++, t.Nazv, t.Razn.Nazv, t.Kol.ToString(), t.Cena.ToString(), t.Sum.ToString());
+                Fill_row(row++, t.Nazv, t.Razn.Nazv, t.Kol.ToString(), t.Cena.ToString(), t.Sum.ToString());
             }
             Save_otch("Поставка " + p.Kod.ToString());
         }
 
         //Строка таблицы шаблона, начиная с третьей (первые две - шапка)
-        private void Fill_row(int staff, params string[] cells)
+        private void Fill_row(int row, params string[] cells)
         {
             Table table = WordDoc.Tables[1];
-            if (staff != 3)
+            if (row != 3)
             {
                 table.Rows.Add();
             }
             for (int i = 0; i < cells.Length; i++)
             {
-                table.Cell(staff, i + 1).Range.Text = cells[i];
+                table.Cell(row, i + 1).Range.Text = cells[i];
             }
         }
 
