@@ -46,9 +46,9 @@ namespace LanvoLia
                 }
 
                 table.Cell(row + 2, 1).Range.Text = chtenie.GetInt32(0).ToString();
-                table.Cell(row + 2, 2).Range.Text = chtenie.GetString(1).ToString();
+                table.Cell(row + 2, 2).Range.Text = chtenie.GetString(1);
                 table.Cell(row + 2, 3).Range.Text = chtenie.GetFloat(2).ToString();
-                table.Cell(row + 2, 4).Range.Text = chtenie.GetString(3).ToString();
+                table.Cell(row + 2, 4).Range.Text = chtenie.GetString(3);
                 table.Cell(row + 2, 5).Range.Text = chtenie.GetFloat(4).ToString();
                 row++;
             }
