@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LanvoLia.Tests
 {
-    //Задание 4: ингредиенты, их разновидности и товары, отчет
+    //Ингредиенты, их разновидности и товары, отчет
     public class IngredientTests : IClassFixture<Baza>
     {
         Baza baza;
@@ -48,7 +48,7 @@ namespace LanvoLia.Tests
         }
     }
 
-    //Задание 5: дерево меню, группы и блюда
+    //Дерево меню, группы и блюда
     public class MenuTests : IClassFixture<Baza>
     {
         public MenuTests(Baza b) { }
@@ -85,7 +85,7 @@ namespace LanvoLia.Tests
         }
     }
 
-    //Задание 6: карточка блюда - состав, выход и цена, изменение до заказа, отчеты блюда и прайса
+    //Карточка блюда - состав, выход и цена, изменение до заказа, отчеты блюда и прайса
     public class BludoTests : IClassFixture<Baza>
     {
         Baza baza;

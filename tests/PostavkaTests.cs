@@ -6,7 +6,7 @@ using Xunit;
 
 namespace LanvoLia.Tests
 {
-    //Задание 7: поставки - создание с поставщиком и товарами, просмотр, поиск, удаление, отчет
+    //Поставки - создание с поставщиком и товарами, просмотр, поиск, удаление, отчет
     public class PostavkaTests : IClassFixture<Baza>
     {
         Baza baza;
@@ -65,7 +65,7 @@ namespace LanvoLia.Tests
         }
     }
 
-    //Задание 8: поставщики - добавление, поиск, изменение, удаление
+    //Поставщики - добавление, поиск, изменение, удаление
     public class PostavshikTests : IClassFixture<Baza>
     {
         public PostavshikTests(Baza b) { }

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace LanvoLia.Tests
 {
-    //Задания 1 и 2: вход и настройки
+    //Вход и настройки
     public class SignInTests : IClassFixture<Baza>
     {
         Baza baza;

@@ -21,7 +21,7 @@ namespace LanvoLia.Tests
         }
     }
 
-    //Задание 10: списания
+    //Списания
     public class SpisTests : IClassFixture<Baza>
     {
         public SpisTests(Baza b) { }
@@ -49,7 +49,7 @@ namespace LanvoLia.Tests
         }
     }
 
-    //Задание 9: остатки на складе
+    //Остатки на складе
     public class SkladTests : IClassFixture<Baza>
     {
         Baza baza;

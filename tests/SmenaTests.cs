@@ -6,7 +6,7 @@ using Xunit;
 
 namespace LanvoLia.Tests
 {
-    //Задание 3: главная - текущая смена, ее заказы и выручка (статусы 1 и 4, после открытия)
+    //Главная - текущая смена, ее заказы и выручка (статусы 1 и 4, после открытия)
     public class HomeTests : IClassFixture<Baza>
     {
         public HomeTests(Baza b) { }
@@ -34,7 +34,7 @@ namespace LanvoLia.Tests
         }
     }
 
-    //Задание 11: закрытые смены и отчет за период
+    //Закрытые смены и отчет за период
     public class SmenTests : IClassFixture<Baza>
     {
         Baza baza;
@@ -72,7 +72,7 @@ namespace LanvoLia.Tests
         }
     }
 
-    //Задание 12: заказы смены, позиции и итог, отмена и смена статуса, чек
+    //Заказы смены, позиции и итог, отмена и смена статуса, чек
     public class SmenaZakaziTests : IClassFixture<Baza>
     {
         Baza baza;
