@@ -41,7 +41,7 @@ namespace LanvoLia.Model
             {
                 if (s.Ingr.Del) n += s.Net; else n += s.Net * s.Ingr.Standart;
             }
-            return Convert.ToSingle(Math.Round(Convert.ToDouble(n), 3, MidpointRounding.ToEven));
+            return Convert.ToSingle(Math.Round(n, 3, MidpointRounding.ToEven));
         }
 
         float Sum_cen()

@@ -36,8 +36,7 @@ namespace LanvoLia.View
             st.ShowDialog();
             if(st.Check())
             {
-                Model.PostTov tov = new Model.PostTov();
-                tov = st.Return();
+                Model.PostTov tov = st.Return();
                 tov.post = view.Selected;
                 view.Selected.Posts.Add(tov);
             }

@@ -288,7 +288,7 @@ namespace LanvoLia.ViewModel
             d.Parameters.AddWithValue("@razn", k);
             d.Parameters.AddWithValue("@sotr", Created.Sotr.Kod);
             d.Parameters.AddWithValue("@data", Created.Data);
-            d.Parameters.AddWithValue("@comment", (object)Created.Comment ?? "");
+            d.Parameters.AddWithValue("@comment", Created.Comment ?? "");
             d.ExecuteNonQuery(); d.Dispose();
             List_spis.Insert(0, Created);
             return false;
