@@ -25,9 +25,9 @@ namespace LanvoLia
         public static void Set_otchstr(string path)
         {
             otchstr = path;
-            string text = File.ReadAllText(@file.FullName);
+            string text = File.ReadAllText(file.FullName);
             text = Regex.Replace(text, "(?<=<path_o>)(.*)(?=</path_o>)", path.Replace("$", "$$"));
-            File.WriteAllText(@file.FullName, text);
+            File.WriteAllText(file.FullName, text);
         }
         //Строка подключения
         public static string Get_constr()
@@ -37,9 +37,9 @@ namespace LanvoLia
         public static void Set_constr(string path)
         {
             constr = path;
-            string text = File.ReadAllText(@file.FullName);
+            string text = File.ReadAllText(file.FullName);
             text = Regex.Replace(text, "(?<=<con>)(.*)(?=</con>)", path.Replace("$", "$$"));
-            File.WriteAllText(@file.FullName, text);
+            File.WriteAllText(file.FullName, text);
         }
         //Подключение к бд
         public static bool Connect()
@@ -145,18 +145,18 @@ namespace LanvoLia
         public static bool FileCheck()
         {
             string text;
-            if (File.Exists(@file.FullName))
+            if (File.Exists(file.FullName))
             {
-                text = File.ReadAllText(@file.FullName);
+                text = File.ReadAllText(file.FullName);
             }
             else
             {
                 file.Create().Close();
-                StreamWriter zap = new StreamWriter(@file.FullName);
+                StreamWriter zap = new StreamWriter(file.FullName);
                 zap.WriteLine("<path_o>"+System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory) + "</path_o>");
                 zap.WriteLine("<con></con>");
                 zap.Close();
-                text = File.ReadAllText(@file.FullName);
+                text = File.ReadAllText(file.FullName);
             }
             otchstr = Regex.Match(text, "(?<=<path_o>)(.*)(?=</path_o>)").Value;
             constr = Regex.Match(text, "(?<=<con>)(.*)(?=</con>)").Value;
@@ -168,9 +168,9 @@ namespace LanvoLia
         {
             if(FileCheck())
             {
-                string text = File.ReadAllText(@file.FullName);
+                string text = File.ReadAllText(file.FullName);
                 text = Regex.Replace(text, "(?<=<path_o>)(.*)(?=</path_o>)", s.Replace("$", "$$"));
-                File.WriteAllText(@file.FullName, text);
+                File.WriteAllText(file.FullName, text);
             }
             FileCheck();
         }
@@ -179,9 +179,9 @@ namespace LanvoLia
         {
             if (FileCheck())
             {
-                string text = File.ReadAllText(@file.FullName);
+                string text = File.ReadAllText(file.FullName);
                 text = Regex.Replace(text, "(?<=<con>)(.*)(?=</con>)", s.Replace("$", "$$"));
-                File.WriteAllText(@file.FullName, text);
+                File.WriteAllText(file.FullName, text);
             }
             FileCheck();
         }
