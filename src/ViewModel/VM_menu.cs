@@ -75,15 +75,15 @@ namespace LanvoLia.ViewModel
         }
         public void Add_group(Tree t, Group g)
         {
-            SqlCommand Add_Grop = new SqlCommand("insert into Groups(Nazv) values (@nazv)", Util.Get_con());
-            Add_Grop.Parameters.AddWithValue("@nazv", g.Nazv ?? "");
-            Add_Grop.ExecuteNonQuery();
+            SqlCommand add_group = new SqlCommand("insert into Groups(Nazv) values (@nazv)", Util.Get_con());
+            add_group.Parameters.AddWithValue("@nazv", g.Nazv ?? "");
+            add_group.ExecuteNonQuery();
             SqlCommand kod = new SqlCommand("Select convert(int, @@IDENTITY)", Util.Get_con());
             g.Kod = (int)kod.ExecuteScalar();
             SqlCommand add_group_in_tree = new SqlCommand("Insert into Tree (Kod_Rod, Kod_Group) values (" + t.G_g.Kod.ToString() + "," + g.Kod.ToString() + ")", Util.Get_con());
             add_group_in_tree.ExecuteNonQuery();
             t.c_g.Add(new Tree { G_g = g, c_g = new ObservableCollection<Tree>(), bludo = new ObservableCollection<Bludo>() });
-            Add_Grop.Dispose();
+            add_group.Dispose();
             kod.Dispose();
             add_group_in_tree.Dispose();
         }
