@@ -14,8 +14,8 @@ namespace LanvoLia
             CultureInfo.DefaultThreadCurrentCulture = ci;
             CultureInfo.DefaultThreadCurrentUICulture = ci;
             base.OnStartup(e);
-            LanvoLia.View.Authorization MW = new LanvoLia.View.Authorization();
-            MW.Show();
+            LanvoLia.View.Authorization auth = new LanvoLia.View.Authorization();
+            auth.Show();
         }
     }
 }
